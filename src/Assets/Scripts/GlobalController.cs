@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class GlobalController : MonoBehaviour
+{
+   
+    void Update()
+    {
+        InputManager.Update();
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Roller
+{
+    public Lever Lever;
+
+    public void Start()
+    {
+        Lever.Start();
+    }
+
+    public void Update()
+	{
+        Lever.Update();
+	}
+	
+	public void OnGUI()
+	{
+        Lever.OnGUI();
+	}
+}

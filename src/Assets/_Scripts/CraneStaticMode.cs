@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum CraneStaticMode {
+	Cam0,
+	Cam1,
+}
