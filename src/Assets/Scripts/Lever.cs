@@ -15,7 +15,7 @@ public class Lever
 
     private Rect mLeverRectangle;
 
-    private int fingerId;
+    private int fingerId = -1;
 
     public void Start()
     {

@@ -12,7 +12,7 @@ public class SteeringWheel {
 	public Texture2D Texture;
 	public float MaximumAngle;
 	
-	private GUISteeringWheelState mState;
+	private GUISteeringWheelState mState = GUISteeringWheelState.Normalizing;
 	
 	private Vector2 mPivot;
 	private float mInputAngle;
