@@ -125,7 +125,7 @@ namespace UnityEngine
     {
         public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
         {
-            GUI.matrix = new Matrix4x4 { rotation = GUI.matrix.rotation + angle, pivot = pivotPoint };
+            GUI.matrix = new Matrix4x4 { rotation = GUI.matrix.rotation + angle };
         }
     }
 }
