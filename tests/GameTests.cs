@@ -69,16 +69,16 @@ public class GameTests
     [Fact]
     public void Job2_YardLeverMovesItsPartAndRests()
     {
-        Host host = play(0, drag(0, "200", "40", "260", 50));
+        Host host = play(0, drag(0, "200", "40", "232", 50));
         CraneStaticController crane = host.Find("Crane").GetComponent<CraneStaticController>();
         AudioSource sound = host.Find("Crane").GetComponent<AudioSource>();
 
-        Assert.Equal(1f, crane.DepthLever.Amount);
-        Assert.Equal(1f, crane.DepthChild.localPosition.z, 2);
+        Assert.Equal(0.5f, crane.DepthLever.Amount);
+        Assert.Equal(0.5f, crane.DepthChild.localPosition.z, 2);
         Assert.Equal(0f, crane.SideChild.localPosition.z);
         Assert.Equal(6f, crane.HookChild.position.y);
         Assert.True(sound.isPlaying);
-        Assert.Equal(1.05f, sound.pitch, 3);
+        Assert.Equal(1.025f, sound.pitch, 3);
 
         input(host, drag(1, "600", "40", "700", 50));
         Assert.Equal(7.5f, crane.HookChild.position.y, 2);
@@ -86,7 +86,7 @@ public class GameTests
         Assert.Equal(9.75f, crane.RopeChild.position.y, 2);
         Assert.Equal(crane.HookCoilChild.position.z, crane.HookChild.position.z);
 
-        input(host, "touch 0 ended 260 40", "touch 1 ended 700 40", "frames 1");
+        input(host, "touch 0 ended 232 40", "touch 1 ended 700 40", "frames 1");
         Assert.Equal(0f, crane.DepthLever.Amount);
         Assert.Equal(0f, crane.HookLever.Amount);
         Assert.False(sound.isPlaying);
@@ -185,8 +185,10 @@ public class GameTests
         Assert.Equal(vehicle.SteeringWheel.Angle, GUI.drawn.Single(d => d.texture.name == "SteeringWheel").rotation);
         Assert.Equal(front.steerAngle, host.Find("WheelFL").transform.localEulerAngles.y, 3);
 
-        input(host, "touch 0 ended " + Gas, "touch 1 ended 150 120", "frames 2", $"touch 2 began {Brake}", "frames 2");
+        input(host, "touch 0 ended " + Gas, "frames 2");
         Assert.Equal(0f, rear.motorTorque);
+
+        input(host, "touch 1 ended 150 120", "frames 2", $"touch 2 began {Brake}", "frames 2");
         Assert.Equal(500f, rear.brakeTorque);
 
         input(host, "touch 2 ended " + Brake, "frames 2");
@@ -212,7 +214,7 @@ public class GameTests
     }
 
     [Fact]
-    public void SteeringWheelIsClampedAndEasesBackWhileAnotherFingerIsDown()
+    public void SteeringWheelIsClampedAndEasesBackAfterRelease()
     {
         Host host = play(1, $"touch 0 began {Gas}", "touch 1 began 96 150", "frames 1", "touch 1 moved 97 20", "frames 1");
         SteeringWheel wheel = host.Find("Truck").GetComponent<CranedVehicleController>().Vehicle.SteeringWheel;
@@ -220,8 +222,11 @@ public class GameTests
 
         input(host, "touch 1 ended 97 20", "frames 2");
         Assert.InRange(wheel.Angle, 88f, 89f);
-        input(host, "frames 400");
+        input(host, "touch 0 ended " + Gas, "frames 400");
         Assert.Equal(0f, wheel.Angle);
+
+        input(host, "touch 2 began 96 150", "frames 1", "touch 2 moved 150 120", "frames 1", "touch 2 moved 96 96", "frames 2");
+        Assert.Equal(66.04f, wheel.Angle, 2);
     }
 
     [Fact]
@@ -232,11 +237,13 @@ public class GameTests
         Transform contact = host.Find("ContactPoint").transform;
         Assert.Equal(contact.position, crate.position);
         Assert.Equal(contact.eulerAngles, crate.eulerAngles);
+        Assert.True(host.Find("P_Crate").rigidbody.isKinematic);
 
         input(host, tap(0, HookButton));
         HookController hook = host.Find("Hook").GetComponent<HookController>();
         Assert.Equal(HookState.Release, hook.State);
         Assert.Null(hook.SnappedObject);
+        Assert.False(host.Find("P_Crate").rigidbody.isKinematic);
         Assert.True(drawn("TextureRelease"));
 
         input(host, drag(1, "600", "40", "700", 20));

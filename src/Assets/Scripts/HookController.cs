@@ -54,7 +54,7 @@ public class HookController : MonoBehaviour {
 		if (collision.gameObject.name == "P_Crate")
 		{
 			SnappedObject = collision.gameObject;
-			SnappedObject.rigidbody.isKinematic = false;
+			SnappedObject.rigidbody.isKinematic = true;
 		}		
 	}
 	

@@ -45,7 +45,7 @@ public class Lever
                 && (oTouch.Touch.phase == TouchPhase.Moved || oTouch.Touch.phase == TouchPhase.Stationary))
             {
                 float offset = Mathf.Clamp(oTouch.GUIPosition.x, mPivot.x - (Rectangle.width * 0.4f), mPivot.x + (Rectangle.width * 0.4f));				
-                Amount = Mathf.Clamp(offset - mPivot.x, -1.0f, 1.0f);
+                Amount = Mathf.Clamp((offset - mPivot.x) / (Rectangle.width * 0.4f), -1.0f, 1.0f);
                 if (Mathf.Abs(Amount) < 0.001f)
                 {
                     Amount = 0.0f;

@@ -40,6 +40,8 @@ public class Pedal {
 					mState = GUIPedalState.Active;
 					mTouch = oTouch;
 				}
+			} else if ( mState == GUIPedalState.Active && oTouch.Touch.fingerId == mTouch.Touch.fingerId && ( oTouch.Touch.phase == TouchPhase.Canceled || oTouch.Touch.phase == TouchPhase.Ended ) ) {
+				mState = GUIPedalState.Steady;
 			}
 		}
 	}

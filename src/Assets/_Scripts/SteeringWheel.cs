@@ -35,7 +35,6 @@ public class SteeringWheel {
 		
 		if ( InputManager.OTouchCount == 0 ) {
 			mState = GUISteeringWheelState.Normalizing;
-			return;
 		} 
 		
 		
@@ -47,6 +46,10 @@ public class SteeringWheel {
 				if ( Mathf.Abs(Angle) < 1f ) {
 					Angle = 0f;
 				}
+			}
+			
+			if ( InputManager.OTouchCount == 0 ) {
+				return;
 			}
 			
 			// search for touch to drive
@@ -69,6 +72,9 @@ public class SteeringWheel {
 					
 					var deltaVector  = oTouch.GUIPosition - mPivot;
 					deltaVector.y = -deltaVector.y;
+					if ( deltaVector.magnitude == 0f ) {
+						continue;
+					}
 					
 					Angle = Mathf.Asin(deltaVector.y * ( 1f / deltaVector.magnitude )) * Mathf.Rad2Deg - 90f;
 					
