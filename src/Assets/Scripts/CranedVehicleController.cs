@@ -186,7 +186,7 @@ public class CranedVehicleController : MonoBehaviour
             hookPosition = 1.5f;
         }
 
-        HookChild.transform.position = new Vector3(HookCoilChild.position.x, hookPosition, HookCoilChild.position.z);
+        HookChild.position = new Vector3(HookCoilChild.position.x, hookPosition, HookCoilChild.position.z);
         Vector3 rotation = HookChild.eulerAngles;
         rotation.y = 0f;
         HookChild.eulerAngles = rotation;

@@ -23,8 +23,8 @@ public class HookController : MonoBehaviour {
         {
             if (State == HookState.Snap)
             {
-                SnappedObject.transform.position = ContactPoint.transform.position;
-                SnappedObject.transform.rotation = ContactPoint.transform.rotation;
+                SnappedObject.transform.position = ContactPoint.position;
+                SnappedObject.transform.rotation = ContactPoint.rotation;
             }
             else
             {

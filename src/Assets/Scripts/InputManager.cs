@@ -24,7 +24,7 @@ public static class InputManager
 			Touch t = Input.GetTouch(i);
 			if (t.phase.Equals(TouchPhase.Began))
 			{			
-				Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
+				Ray ray = Camera.main.ScreenPointToRay(t.position);
 				if (Physics.Raycast(ray, out hit))
 				{
 					hit.transform.gameObject.SendMessage("OnMouseDown");
