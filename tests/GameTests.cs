@@ -45,7 +45,7 @@ public class GameTests
     private static float yawTowards(Transform from, Transform to)
     {
         Vector3 direction = to.position - from.position;
-        float yaw = (float)(Math.Atan2(direction.x, direction.z) * 180.0 / Math.PI);
+        float yaw = (float)Math.Atan2(direction.x, direction.z) * Mathf.Rad2Deg;
         return yaw < 0f ? yaw + 360f : yaw;
     }
 
